@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Xamarin.Forms;
 
-using WebBe.Helpers;
-
 namespace WebBe.Views
 {
     public class WebBeViewMain : CarouselPage
