@@ -58,7 +58,7 @@ namespace Xamarin.Forms.Platform.Android
         public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException();
         public void QuitApplication() { }
         public SizeRequest GetNativeSize(VisualElement view, double widthConstraint, double heightConstraint) => new SizeRequest();
-        public void OpenUriAction(Uri uri) => Console.WriteLine("[open] " + uri);
+        public void OpenUriAction(Uri uri) => Console.WriteLine("[open] " + uri.OriginalString);
 
         public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)
         {
