@@ -76,7 +76,6 @@ namespace WebBe.Tests
         public void CarouselAdvancesOnItsTimerOnlyWithWaitSeconds()
         {
             TestDevice.Start();
-            Looper.RunUntilIdle();
             Assert.Same(WS.cbMain.Children[0], WS.cbMain.CurrentPage);
 
             var carousel = new WebBeViewMain(1);
