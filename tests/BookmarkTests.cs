@@ -103,6 +103,8 @@ namespace WebBe.Tests
             TestDevice.Click(WS.sp, "btn_SetHome");
             Assert.Equal("http://home.org", CrossSettings.Current.GetValueOrDefault("UrlHome", ""));
             Assert.Contains("[alert] WebBe: Home page as been updated to  [http://home.org] [OK]", TestDevice.Output.ToString());
+            TestDevice.Click(WS.sp, "btn_Home");
+            Assert.Equal("http://home.org", WS.wpage.GetWeb().web_Renderer.Control.Url);
 
             Url.Text = "home.org";
             TestDevice.Click(WS.sp, "btn_SetHome");

@@ -84,7 +84,9 @@ namespace WebBe.Tests
             carousel.CurrentPageChanged += (s, e) => shown.Add(carousel.Children.IndexOf(carousel.CurrentPage));
             ((IPageController)carousel).SendAppearing();
             Looper.RunUntilIdle(2);
-            Assert.Equal(new[] { 1, 2, 0 }, shown.Take(3));
+            Assert.Equal(new[] { 1, 2 }, shown);
+            Looper.RunUntilIdle(1);
+            Assert.Equal(new[] { 1, 2, 0 }, shown);
 
             ((IPageController)carousel).SendDisappearing();
             Looper.RunUntilIdle();

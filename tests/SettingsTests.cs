@@ -49,6 +49,13 @@ namespace WebBe.Tests
             Assert.Equal(("", ""), (fwd.Text, back.Text));
             Assert.Equal(0, fwd.BackgroundColor.A);
 
+            TestDevice.Start(keepSettings: true);
+            Assert.True(TestDevice.Find<Switch>(WS.sp2, "sw_ShowBackFwd").IsToggled);
+            Assert.False(CrossSettings.Current.GetValueOrDefault("ShowBackFwd", true));
+            fwd = TestDevice.Find<Button>(WS.wpage, "btn_Fwd");
+            back = TestDevice.Find<Button>(WS.wpage, "btn_Back");
+            Assert.Equal(("", ""), (fwd.Text, back.Text));
+
             Toggle("sw_ShowBackFwd", false);
             Assert.True(CrossSettings.Current.GetValueOrDefault("ShowBackFwd", false));
             Assert.Equal((">", "<"), (fwd.Text, back.Text));
@@ -65,9 +72,15 @@ namespace WebBe.Tests
             Assert.True(CrossSettings.Current.GetValueOrDefault("DesktopMode", false));
             Assert.Contains("X11; Linux x86_64", settings.UserAgentString);
 
+            TestDevice.Start(keepSettings: true);
+            settings = WS.wpage.GetWeb().web_Renderer.Control.Settings;
+            Assert.True(TestDevice.Find<Switch>(WS.sp2, "sw_DesktopMode").IsToggled);
+            Assert.True(CrossSettings.Current.GetValueOrDefault("DesktopMode", false));
+
             Toggle("sw_DesktopMode", false);
             Assert.False(CrossSettings.Current.GetValueOrDefault("DesktopMode", true));
             Assert.Equal(original, settings.UserAgentString);
+            WS.wpage.GetWeb().web_Renderer.SetElement(null);
         }
 
         [Fact]

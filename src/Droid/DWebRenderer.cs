@@ -38,7 +38,7 @@ namespace WebBe.Droid
                 {
                     if (val)
                     {
-                        String upstr = "(\"Mozilla / 5.0(X11; Linux x86_64) AppleWebKit / 537.36(KHTML, like Gecko) Chrome / 64.0.3282.137 Safari / 537.36\");";
+                        String upstr = "Mozilla/5.0 (X11; Linux x86_64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/64.0.3282.137 Safari/537.36";
                         x.Settings.UserAgentString = upstr;
                     }else{
                         // If the control was never set up, OrgUserAgent is still the empty string
@@ -71,10 +71,13 @@ namespace WebBe.Droid
                 // Captured after the settings above so desktop mode can be switched off later.
                 OrgUserAgent = Control.Settings.UserAgentString;
             }
-            // This cast throws if the element is not a DWebView, and a null NewElement throws on
-            // the next line.
-            _webView = (DWebView)e.NewElement;
-            _webView.web_Renderer = this;
+            // This cast throws if the element is not a DWebView. On detach there is no new element,
+            // and the last one is kept.
+            if (e.NewElement != null)
+            {
+                _webView = (DWebView)e.NewElement;
+                _webView.web_Renderer = this;
+            }
         }
 
         TitleWebViewClient titleWebViewClient;

@@ -69,13 +69,14 @@ namespace WebBe.Views {
 				WS.cbMain.GoToPage(0);
 			};
 
-			// Captured once per Init, so a home page saved later by Set Home is used by this
-			// button only after Init runs again.
+			// Read at Init to open the home page once, and again on each press so a home page
+			// saved later by Set Home is used.
 			string Homeurl = CrossSettings.Current.GetValueOrDefault("UrlHome","", null);
 			btn_Home.CornerRadius  = 5;
 			btn_Home.Text = "[Go Home]";
 			btn_Home.FontSize = 0.8 * Device.GetNamedSize(NamedSize.Medium, typeof(Label));
 			btn_Home.Clicked += (s, e) => {
+				Homeurl = CrossSettings.Current.GetValueOrDefault("UrlHome","", null);
 				if (Homeurl == "") {WS.wpage.InitWeb();}
 				else {WS.wpage.GetWeb().Source = Homeurl;}
 				WS.cbMain.GoToPage(0);
@@ -198,7 +199,7 @@ namespace WebBe.Views {
 			if (url != "" && (!url.StartsWith("http"))) {
 				if (url.Contains(".")) {url = "http://" + url;}
 				else {
-					url = "http://" + "www.google.com/search?q=" + url.Replace(" ", "+");
+					url = "http://" + "www.google.com/search?q=" + System.Uri.EscapeDataString(url).Replace("%20", "+");
 				}
 			}
 

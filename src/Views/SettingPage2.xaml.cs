@@ -53,7 +53,9 @@ namespace WebBe.Views
             lb_ShowBackFwd.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
             sw_ShowBackFwd.Scale = 1.2;
             // The switch means "hide", so the stored "ShowBackFwd" value is the opposite of
-            // IsToggled: switched on saves false.
+            // IsToggled: switched on saves false. The saved value is loaded before subscribing,
+            // as WS.wpage is not yet set while this page is built.
+            sw_ShowBackFwd.IsToggled = !DPlug.CrossSettings.Current.GetValueOrDefault("ShowBackFwd", true);
             sw_ShowBackFwd.PropertyChanged += (s, e) =>
             {
                 if (sw_ShowBackFwd.IsToggled == true)
@@ -73,6 +75,7 @@ namespace WebBe.Views
             lb_DesktopMode.Text = "Desktop Mode";
             lb_DesktopMode.FontSize = Device.GetNamedSize(NamedSize.Medium, typeof(Label));
             sw_DesktopMode.Scale = 1.2;
+            sw_DesktopMode.IsToggled = DPlug.CrossSettings.Current.GetValueOrDefault("DesktopMode", false);
             sw_DesktopMode.PropertyChanged += (s, e) =>
             {
                 if (sw_DesktopMode.IsToggled == true)

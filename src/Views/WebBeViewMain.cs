@@ -41,6 +41,7 @@ namespace WebBe.Views
         {
             base.OnCurrentPageChanged();
 			CurrentWaitSeconds = 0;
+			idx = list_cp.IndexOf(CurrentPage);		// 직접 넘긴 페이지부터 다음 페이지 계산
 
 		}
 
@@ -159,8 +160,8 @@ namespace WebBe.Views
 
 
 					// Current 시간 체크..
-					CurrentWaitSeconds++;
-					if (CurrentWaitSeconds > WaitSeconds)
+					CurrentWaitSeconds++;					// 0.2초마다 1 증가, 1초 = 5
+					if (CurrentWaitSeconds > WaitSeconds * 5)
 					{
 						idx++;                  // 다음 페이지 인덱스 설정
 

@@ -216,6 +216,10 @@ Tap side for Back/Fwd
                 if (url_stack.Count>0) {
                     url_stack.RemoveAt(url_stack.Count-1);
                 }
+                // The target is removed too, as OnNavigating pushes it again for this load.
+                if (url_stack.Count>0) {
+                    url_stack.RemoveAt(url_stack.Count-1);
+                }
                 web.GoBack();
                 SetLoadingPrgressTo();
             } else {
