@@ -33,17 +33,17 @@ namespace WebBe.Droid
         {
             if(Control != null)
             {
-                var x = FindViewById<Android.Webkit.WebView>(webviewId);
-                if(x != null && x.Settings != null)
+                var nativeWebView = FindViewById<Android.Webkit.WebView>(webviewId);
+                if(nativeWebView != null && nativeWebView.Settings != null)
                 {
                     if (val)
                     {
                         String upstr = "Mozilla/5.0 (X11; Linux x86_64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/64.0.3282.137 Safari/537.36";
-                        x.Settings.UserAgentString = upstr;
+                        nativeWebView.Settings.UserAgentString = upstr;
                     }else{
                         // If the control was never set up, OrgUserAgent is still the empty string
                         // it started with.
-                        x.Settings.UserAgentString = OrgUserAgent;
+                        nativeWebView.Settings.UserAgentString = OrgUserAgent;
                     }
                 }
             }

@@ -56,8 +56,8 @@ namespace WebBe.Views
 			/// 여기서 몇개 페이지를 보여줄지 결정하여 contents 상자만든다..
 			/// 
 			int T_INDEX_WEBPAGE = 0;
-			int T_INDEX_LOGINPAGE = 1;
-			int T_INDEX_LOGINPAGE1 = 2;
+			int T_INDEX_SETTINGPAGE = 1;
+			int T_INDEX_SETTINGPAGE2 = 2;
 
 			wpage = new WebPage();
 
@@ -68,8 +68,8 @@ namespace WebBe.Views
 			WS.sp2 = sPage2;
 			WS.wpage = wpage;
 
-			int height_ratio = (int)WS.GetScreenSize().y;
-			int width_ratio = (int)WS.GetScreenSize().x;
+			int screen_height = (int)WS.GetScreenSize().y;
+			int screen_width = (int)WS.GetScreenSize().x;
 
 			Thickness th = new Thickness();
 			for (int i = 0; i < 3; i++)     // html image 가 i = 0 부터 시작이니 맞추기 위해 0 부터 시작..
@@ -84,20 +84,20 @@ namespace WebBe.Views
 				if (i == T_INDEX_WEBPAGE)
 				{
 					// WebPage - Home 버튼 들어간 WebPage 생성
-					wpage.SetSize(width_ratio, height_ratio);
+					wpage.SetSize(screen_width, screen_height);
 					grid.Children.Add(wpage.Content);
 				}
-				else if (i == T_INDEX_LOGINPAGE)
+				else if (i == T_INDEX_SETTINGPAGE)
 				{
 					// SettingPage - 언어 설정 SettingPage 생성
 					sPage.Init();
-					sPage.SetSize(width_ratio, height_ratio);
+					sPage.SetSize(screen_width, screen_height);
 					grid.Children.Add(sPage.Content);
 				}
-				else if (i == T_INDEX_LOGINPAGE1)
+				else if (i == T_INDEX_SETTINGPAGE2)
 				{
 					// SettingPage - 언어 설정 SettingPage 생성
-					sPage2.SetSize(width_ratio, height_ratio);
+					sPage2.SetSize(screen_width, screen_height);
 					grid.Children.Add(sPage2.Content);
 				}
 				// 페이지 원하는 만큼 추가.. -ㅁ-......
