@@ -65,7 +65,7 @@ namespace WebBe.Droid
                 Control.Settings.BuiltInZoomControls = true;
                 // Pinch zoom stays on while the on-screen zoom buttons are hidden.
                 Control.Settings.DisplayZoomControls = false;
-                // Funcion to get page title
+                // Function to get page title
                 titleWebViewClient = new TitleWebViewClient(this);
                 Control.SetWebViewClient(titleWebViewClient);
                 // Captured after the settings above so desktop mode can be switched off later.
@@ -104,12 +104,12 @@ namespace WebBe.Droid
             {
                 base.OnPageFinished(view, url);
                 // set title of current webpage
-                WS.wpage.OnNavigeted(view.Title,url);
+                WS.wpage.OnNavigated(view.Title,url);
             }
         }
         #endregion
 
-        #region Fullsreen
+        #region Fullscreen
         protected override FormsWebChromeClient GetFormsWebChromeClient()
         {
             // This override is only needed to capture when an HTML element enters

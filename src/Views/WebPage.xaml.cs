@@ -2,7 +2,7 @@
  * Hosts a web view with a local start page, a progress overlay and two side buttons for back and
  * forward. Init builds the start page, applies the saved "ShowBackFwd" setting and wires the side
  * buttons to GoFwd and GoBack, each of which briefly fades its button in and out. OnNavigating and
- * OnNavigeted bracket each page load: the first shows the progress bar and pushes the URL onto
+ * OnNavigated bracket each page load: the first shows the progress bar and pushes the URL onto
  * url_stack, and the second resets the bar and hides it. GoBack uses the web view's own history
  * when it has one and otherwise falls back to url_stack.
  */
@@ -113,15 +113,15 @@ namespace WebBe.Views
 
         public void OnNavigating(string url) {
             web.PageTitle = url;
-            SetLoadingPrgressTo();
+            SetLoadingProgressTo();
             url_stack.Add(url);
             WS.sp.SetUrl(url);
         }
 
         /// <summary>
-        /// The bar is reset to 0 over 10 ms so that the next SetLoadingPrgressTo starts from empty.
+        /// The bar is reset to 0 over 10 ms so that the next SetLoadingProgressTo starts from empty.
         /// </summary>
-        public void OnNavigeted(string inPageTitle, string url) {
+        public void OnNavigated(string inPageTitle, string url) {
             web.PageTitle = inPageTitle;
             WS.sp.SetUrl(url);
             pg_loading.ProgressTo(0, 10, Easing.SpringIn);
@@ -207,7 +207,7 @@ Tap side for Back/Fwd
         public void GoFwd() {
             if (web.CanGoForward) {
                 web.GoForward();
-                SetLoadingPrgressTo();
+                SetLoadingProgressTo();
             }
         }
 
@@ -221,7 +221,7 @@ Tap side for Back/Fwd
                     url_stack.RemoveAt(url_stack.Count-1);
                 }
                 web.GoBack();
-                SetLoadingPrgressTo();
+                SetLoadingProgressTo();
             } else {
                 if (url_stack.Count>0) {
                     url_stack.RemoveAt(url_stack.Count-1);
@@ -245,9 +245,9 @@ Tap side for Back/Fwd
             return true;
         }
 
-        public void SetLoadingPrgressTo() {
+        public void SetLoadingProgressTo() {
             ov_Loading.IsVisible = true;
-            // The bar rises only to 0.9 over 900 ms; OnNavigeted resets it when the page has
+            // The bar rises only to 0.9 over 900 ms; OnNavigated resets it when the page has
             // loaded.
             pg_loading.ProgressTo(0.9, 900, Easing.SpringIn);
         }
