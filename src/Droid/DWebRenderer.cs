@@ -38,8 +38,7 @@ namespace WebBe.Droid
                 {
                     if (val)
                     {
-                        String upstr = "Mozilla/5.0 (X11; Linux x86_64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/64.0.3282.137 Safari/537.36";
-                        nativeWebView.Settings.UserAgentString = upstr;
+                        nativeWebView.Settings.UserAgentString = "Mozilla/5.0 (X11; Linux x86_64) AppleWebKit/537.36 (KHTML, like Gecko) Chrome/64.0.3282.137 Safari/537.36";
                     }else{
                         // If the control was never set up, OrgUserAgent is still the empty string
                         // it started with.

@@ -71,21 +71,19 @@ namespace WebBe.Droid
 
         public string GetVersionCode()
         {
-            var context = this;
             // The result is the package version code as a decimal string, or an empty string when
             // no package info is returned.
-            var packageInfo = context.PackageManager.GetPackageInfo(context.PackageName, PackageInfoFlags.Activities);
+            var packageInfo = PackageManager.GetPackageInfo(PackageName, PackageInfoFlags.Activities);
             if (packageInfo != null)
             {
-                return ((packageInfo.VersionCode).ToString());
+                return packageInfo.VersionCode.ToString();
             }
-            return ("");
+            return "";
         }
 
         public string GetPackageID()
         {
-            var context = this;
-            return (context.PackageName);
+            return PackageName;
         }
 
     }

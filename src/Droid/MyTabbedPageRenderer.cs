@@ -39,7 +39,7 @@ namespace WebBe.Droid
             if (tabbedPage == null)
                 return;
 
-            var activity = (Context as Android.App.Activity);
+            var activity = Context as Android.App.Activity;
             if (activity != null && activity.ActionBar != null && activity.ActionBar.TabCount > 0)
             {
                 // Tabs and pages are paired by index, so tab i gets the icon of child i.
@@ -72,7 +72,7 @@ namespace WebBe.Droid
             if (e.NewElement != null)
             {
                 // The page's internal child list is kept when a new element is attached.
-                controller = ((IPageController)Element);
+                controller = Element;
                 children = controller.InternalChildren;
             }
         }

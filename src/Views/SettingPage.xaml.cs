@@ -40,8 +40,7 @@ namespace WebBe.Views {
 			edt_url.Keyboard = Keyboard.Url;
 			edt_url.Text = CrossSettings.Current.GetValueOrDefault("UrlHome","", null);
 			edt_url.Completed += (s, e) => {
-				string url = edt_url.Text;
-				GoToUrl(url);
+				GoToUrl(edt_url.Text);
 			};
 
 			btn_Clear.Text = "X";
@@ -56,8 +55,7 @@ namespace WebBe.Views {
 			btn_Go.CornerRadius  = (int) (btn_Go.WidthRequest / 2);
 			btn_Go.CornerRadius  = (int) (btn_Go.HeightRequest / 2);
 			btn_Go.Clicked += (s, e) => {
-				string url = edt_url.Text;
-				GoToUrl(url);
+				GoToUrl(edt_url.Text);
 			};
 
 
@@ -112,13 +110,12 @@ namespace WebBe.Views {
 			btn_Bookmark.CornerRadius  = 5;
 			btn_Bookmark.Clicked += (s, e) => {
 				DWebView locWebSrc = WS.wpage.GetWeb();
-				string url = edt_url.Text;
 				CBookmarkElement locbEl = new CBookmarkElement();
 				locbEl.Title = "";
 				// The page title is cut to at most 50 characters. A 120-character title keeps its
 				// first 50, and a 12-character title stays whole.
 				locbEl.PageName = locWebSrc.PageTitle.Substring(0, (locWebSrc.PageTitle.Length>50 ? 50 : locWebSrc.PageTitle.Length ));
-				locbEl.PageUrl  = url;
+				locbEl.PageUrl  = edt_url.Text;
 				// Every '|' in the stored name and URL is replaced with a space.
 				if (locbEl.PageName != null) {locbEl.PageName = locbEl.PageName.Replace("|", " ");}
 				if (locbEl.PageUrl != null) {locbEl.PageUrl = locbEl.PageUrl.Replace("|", " ");}
